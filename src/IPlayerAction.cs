@@ -1,0 +1,6 @@
+/// <summary>
+/// An action performs its effect through the PlayerController it receives.
+/// </summary>
+public interface IPlayerAction {
+	void Use(PlayerController pc);
+}
