@@ -187,7 +187,7 @@ public class EnemyController : MonoBehaviour
 	{
 		animator.SetBool("IsCheering", true);
 
-		int cheerSound = Random.Range(1, 2); // only two cheer sounds at the moment
+		int cheerSound = Random.Range(1, 3); // only two cheer sounds at the moment
 		AudioManager.Instance.PlayAudio("Cheer0" + cheerSound, head.position, true, true, 0.05f);
 	}
 
@@ -195,7 +195,7 @@ public class EnemyController : MonoBehaviour
 	{
 		animator.SetBool("IsCheering", true);
 
-		int cheerSound = Random.Range(1, 2); // only two cheer sounds at the moment
+		int cheerSound = Random.Range(1, 3); // only two cheer sounds at the moment
 		AudioManager.Instance.PlayAudio("Cheer0" + cheerSound, head.position, true, false, 0.175f);
 		Invoke("StopCheer", 0.05f);
 	}
@@ -438,9 +438,10 @@ public class EnemyController : MonoBehaviour
 
 	public void EndCurrentActionAndClearActionQueue()
 	{
-		if (actionQueue.Count > 0)
+		if (currentAction != null)
 		{
-			actionQueue.Dequeue().End(this);
+			currentAction.End(this);
+			currentAction = null;
 		}
 		ClearActionQueue();
 	}
