@@ -4,10 +4,10 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 
-// The engine's part of starting the game: builds the bar, runs the player loop for the seconds given
-// in real time and prints what the scene holds once a second. An enemy walks in every five seconds until the fight
-// is over, and the player punches at a steady rhythm, as the touch input would.
-var seconds = args.Length > 0 ? float.Parse(args[0]) : 30;
+// The engine's part of starting the game: builds the bar, runs the player loop in real time for the
+// seconds given and prints what the scene holds once a second. An enemy walks in every five seconds
+// until the fight is over, and the player punches at a steady rhythm, as the touch input would.
+var seconds = args.Length > 0 ? int.Parse(args[0]) : 30;
 var scene = new Scene(args.Length > 1 ? args[1] : "Player");
 var attack = AttackActionState.LowPunch;
 var clock = Stopwatch.StartNew();
