@@ -249,8 +249,8 @@ public class BartenderController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the free slot with the highest index. Returns false while every slot is full, so the
-	/// bartender waits.
+	/// Picks the free slot with the highest index. Returns false while every slot is full or no drink
+	/// can be ordered, so the bartender waits.
 	/// </summary>
 	private bool FindOutWhatToDoNext()
 	{
@@ -269,8 +269,14 @@ public class BartenderController : MonoBehaviour
 			return false;
 		}
 
+		var drinkToServe = OrderDrink();
+		if (drinkToServe == null)
+		{
+			return false;
+		}
+
 		actionQueue.Enqueue(new MoveAction(drinkLocations[freeDrink]));
-		actionQueue.Enqueue(new ServeDrinkAction(2, OrderDrink(), freeDrink));
+		actionQueue.Enqueue(new ServeDrinkAction(2, drinkToServe, freeDrink));
 		// Pauses for 2 to 6 seconds before the next serve.
 		actionQueue.Enqueue(new IdleAction(Random.Range(2f, 6f)));
 		return true;

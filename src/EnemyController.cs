@@ -512,8 +512,8 @@ public class EnemyController : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Time here is Run calls × Time.fixedDeltaTime, and EnemyController calls Run from Update
-		/// once per frame.
+		/// Time here is the summed Time.deltaTime, as EnemyController calls Run from Update once per
+		/// frame.
 		/// </summary>
 		public virtual void Run(EnemyController enemyController)
 		{
@@ -521,7 +521,7 @@ public class EnemyController : MonoBehaviour
 			{
 				isDone = true;
 			}
-			counter += Time.fixedDeltaTime;
+			counter += Time.deltaTime;
 		}
 
 		public virtual void End(EnemyController enemyController)

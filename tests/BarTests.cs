@@ -42,13 +42,19 @@ public class BarTests
 	}
 
 	[Fact]
-	public void AnEmptyCounterAndTwoRedXOut()
+	public void AnEmptyCounterTwoRedXOutAndAnEmptyPool()
 	{
 		var barman = Game.Build().bartender.GetComponent<BartenderController>();
 		Assert.Null(barman.GetFirstAvailableDrink());
 		barman.redX = 2;
 		Assert.Contains("BottleWasterPiss", barman.OrderDrink().name);
 		Assert.Equal(1, barman.wasterPiss);
+		for (var ordered = 1; ordered < 8;)
+		{
+			ordered += barman.OrderDrink() == null ? 0 : 1;
+		}
+		Scene.Run(5);
+		Assert.Equal(0, barman.hand.childCount);
 	}
 
 	[Fact]
