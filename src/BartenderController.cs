@@ -82,11 +82,11 @@ public class BartenderController : MonoBehaviour
 	public DrinksController GetFirstAvailableDrink()
 	{
 		DrinksController result = null;
-		foreach (var t in hasDrinkAtLocation)
+		foreach (var drinkAtLocation in hasDrinkAtLocation)
 		{
-			if (t != null)
+			if (drinkAtLocation != null)
 			{
-				result = t;
+				result = drinkAtLocation;
 			}
 		}
 
@@ -254,17 +254,17 @@ public class BartenderController : MonoBehaviour
 	/// </summary>
 	private bool FindOutWhatToDoNext()
 	{
-		var freeDrink = -1;
+		var freeLocation = -1;
 
 		for (var i = 0; i < hasDrinkAtLocation.Length; i++)
 		{
 			if (hasDrinkAtLocation[i] == null)
 			{
-				freeDrink = i;
+				freeLocation = i;
 			}
 		}
 
-		if (freeDrink == -1)
+		if (freeLocation == -1)
 		{
 			return false;
 		}
@@ -275,8 +275,8 @@ public class BartenderController : MonoBehaviour
 			return false;
 		}
 
-		actionQueue.Enqueue(new MoveAction(drinkLocations[freeDrink]));
-		actionQueue.Enqueue(new ServeDrinkAction(2, drinkToServe, freeDrink));
+		actionQueue.Enqueue(new MoveAction(drinkLocations[freeLocation]));
+		actionQueue.Enqueue(new ServeDrinkAction(2, drinkToServe, freeLocation));
 		// Pauses for 2 to 6 seconds before the next serve.
 		actionQueue.Enqueue(new IdleAction(Random.Range(2f, 6f)));
 		return true;
