@@ -71,8 +71,8 @@ public class BartenderController : MonoBehaviour
 	{
 		drink = drinkTransform;
 		drink.parent = hand;
-		drink.transform.localPosition = new Vector3(-0.4523706f, -0.1740527f, -0.1827058f);
-		drink.transform.localRotation = Quaternion.Euler(278.0667f, 357.7388f, 120);
+		drink.localPosition = new Vector3(-0.4523706f, -0.1740527f, -0.1827058f);
+		drink.localRotation = Quaternion.Euler(278.0667f, 357.7388f, 120);
 	}
 
 	/// <summary>
